@@ -15,6 +15,27 @@ namespace SB3Utility
 		private ComboBox[] matTexNameCombo = new ComboBox[4];
 		private TextBox[] matTexHexText = new TextBox[4];
 
+		private Form1 mainForm;
+		private float[][] copymatrix;
+		private TabPage tabPageEditor;
+		public ppSubfile loadedSubfileXX;
+		private FrameInfo loadedMeshListSomeParent;
+		private MaterialInfo loadedMaterialInfo;
+		private TextureInfo loadedTextureInfo;
+
+		private SortedDictionary<FrameInfo, List<MaterialInfo>> crossRefMeshMaterials;
+		private SortedDictionary<FrameInfo, List<TextureInfo>> crossRefMeshTextures;
+		private SortedDictionary<MaterialInfo, List<FrameInfo>> crossRefMaterialMeshes;
+		private SortedDictionary<MaterialInfo, List<TextureInfo>> crossRefMaterialTextures;
+		private SortedDictionary<TextureInfo, List<FrameInfo>> crossRefTextureMeshes;
+		private SortedDictionary<TextureInfo, List<MaterialInfo>> crossRefTextureMaterials;
+		private SortedDictionary<MaterialInfo, Count> crossRefMeshMaterialsCount;
+		private SortedDictionary<TextureInfo, Count> crossRefMeshTexturesCount;
+		private SortedDictionary<FrameInfo, Count> crossRefMaterialMeshesCount;
+		private SortedDictionary<TextureInfo, Count> crossRefMaterialTexturesCount;
+		private SortedDictionary<FrameInfo, Count> crossRefTextureMeshesCount;
+		private SortedDictionary<MaterialInfo, Count> crossRefTextureMaterialsCount;
+
 		public xxView(Form1 mainForm, TabPage tabPageEditor, ListViewItem item)
 		{
 			this.mainForm = mainForm;
@@ -709,6 +730,289 @@ namespace SB3Utility
 				treeViewObjectTree.SuspendLayout();
 				treeViewObjectTree.CollapseAll();
 				treeViewObjectTree.PerformLayout();
+			}
+			catch (Exception ex)
+			{
+				Safety.ReportError(ex);
+			}
+		}
+
+		public void loadRendererMeshes()
+		{
+			mainForm.RendererView.loadXX(loadedSubfileXX);
+			foreach (ListViewItem item in listViewMesh.SelectedItems)
+				mainForm.RendererView.AddMesh(loadedSubfileXX, ((FrameInfo)item.Tag).name);
+		}
+
+		/// <summary>A texture named after the loaded image subfile, holding its bytes; null when none is loaded.</summary>
+		private TextureInfo getTextureFromLoadedImageItem()
+		{
+			if (mainForm.loadedImageItem == null)
+				return null;
+			ppSubfile subfile = (ppSubfile)mainForm.loadedImageItem.Tag;
+			TextureInfo tex = new TextureInfo();
+			tex.name = subfile.name;
+			tex.imageData = ((OtherFile)subfile.Tag).data;
+			return tex;
+		}
+
+		private void setMeshExportFormatOptions()
+		{
+			Properties.Settings.Default.Mesh_ExportFormat = comboBoxMeshExportFormat.SelectedIndex;
+		}
+
+		private void comboBoxMeshExportFormat_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			try
+			{
+				setMeshExportFormatOptions();
+			}
+			catch (Exception ex)
+			{
+				Safety.ReportError(ex);
+			}
+		}
+
+		private void checkBoxCrossRefMesh_CheckedChanged(object sender, EventArgs e)
+		{
+			listViewMeshMaterial.Visible = listViewMeshTexture.Visible = checkBoxCrossRefMesh.Checked;
+		}
+
+		private void checkBoxCrossRefMaterial_CheckedChanged(object sender, EventArgs e)
+		{
+			listViewMaterialMesh.Visible = listViewMaterialTexture.Visible = checkBoxCrossRefMaterial.Checked;
+		}
+
+		private void checkBoxCrossRefTexture_CheckedChanged(object sender, EventArgs e)
+		{
+			listViewTextureMesh.Visible = listViewTextureMaterial.Visible = checkBoxCrossRefTexture.Checked;
+		}
+
+		private void setTextBox(TextBox textBox, string text)
+		{
+			textBox.Text = text;
+		}
+
+		/// <summary>Row i of values fills row i of the grid; null values clear it.</summary>
+		private void setMatrixText(TextBox[][] grid, float[][] values)
+		{
+			for (int i = 0; i < grid.Length; i++)
+			{
+				for (int j = 0; j < grid[i].Length; j++)
+					setTextBox(grid[i][j], values == null ? string.Empty : values[i][j].ToString());
+			}
+		}
+
+		private void setFrameView(FrameInfo frame)
+		{
+			setMatrixText(frameMatrixText, frame == null ? null : new float[][] { frame.translate, frame.rotate, frame.scale });
+		}
+
+		private void setBoneView(BoneInfo bone)
+		{
+			setMatrixText(boneMatrixText, bone == null ? null : new float[][] { bone.translate, bone.rotate, bone.scale });
+		}
+
+		private void setMeshView(FrameInfo frame)
+		{
+			loadedMeshListSomeParent = frame;
+			Safety.SetComboBoxSelectedIndex(comboBoxMeshObjMaterial, frame == null ? -1 : frame.MeshList[0].materialIdx, false);
+		}
+
+		private void setMaterialView(MaterialInfo mat)
+		{
+			loadedMaterialInfo = mat;
+			setMatrixText(matMatrixText, mat == null ? null : new float[][] { mat.diffuse, mat.ambient, mat.specular, mat.emissive, new float[] { mat.power } });
+			for (int i = 0; i < matTexNameCombo.Length; i++)
+			{
+				int comboIdx = -1;
+				if (mat != null)
+				{
+					TextureSection textures = ((xxParser)loadedSubfileXX.Tag).textureSection;
+					comboIdx = 0;
+					for (int j = 0; j < textures.Count; j++)
+					{
+						if (textures[j].name == mat[i].name)
+						{
+							comboIdx = j + 1;
+							break;
+						}
+					}
+				}
+				Safety.SetComboBoxSelectedIndex(matTexNameCombo[i], comboIdx, false);
+				setTextBox(matTexHexText[i], mat == null ? string.Empty : Utility.BytesToString(mat[i].unknown));
+			}
+		}
+
+		private void setTextureView(TextureInfo tex)
+		{
+			loadedTextureInfo = tex;
+			setImageView(tex);
+		}
+
+		private void setImageView(TextureInfo tex)
+		{
+			Image oldImage = pictureBoxTexture.Image;
+			pictureBoxTexture.Image = (tex == null) ? null : Image.FromStream(new System.IO.MemoryStream(tex.imageData));
+			if (oldImage != null)
+				oldImage.Dispose();
+		}
+
+		private void crossRefsClear()
+		{
+			foreach (ListView listView in new ListView[] { listViewMeshMaterial, listViewMeshTexture, listViewMaterialMesh, listViewMaterialTexture, listViewTextureMesh, listViewTextureMaterial })
+				Utility.RemoveViewItems(listView);
+			// The maps are null until the first recreateCrossRefs.
+			if (crossRefMeshMaterialsCount != null)
+			{
+				foreach (IEnumerable<Count> counts in new IEnumerable<Count>[] {
+					crossRefMeshMaterialsCount.Values, crossRefMeshTexturesCount.Values, crossRefMaterialMeshesCount.Values,
+					crossRefMaterialTexturesCount.Values, crossRefTextureMeshesCount.Values, crossRefTextureMaterialsCount.Values })
+				{
+					foreach (Count count in counts)
+						count.Value = 0;
+				}
+			}
+		}
+
+		private void crossRefsSet()
+		{
+			foreach (ListViewItem item in listViewMesh.SelectedItems)
+				crossRefMeshSelected((FrameInfo)item.Tag, true);
+			foreach (ListViewItem item in listViewMaterial.SelectedItems)
+				crossRefMaterialSelected((MaterialInfo)item.Tag, true);
+			foreach (ListViewItem item in listViewTexture.SelectedItems)
+				crossRefTextureSelected((TextureInfo)item.Tag, true);
+		}
+
+		/// <summary>
+		/// Counts each referred object up or down; its item is added at the first reference and
+		/// removed when no selected item refers to it any more.
+		/// </summary>
+		private static void crossRefUpdate<T>(List<T> refs, SortedDictionary<T, Count> counts, ListView listView, bool selected) where T : class, IViewItems
+		{
+			foreach (T obj in refs)
+			{
+				Count count = counts[obj];
+				if (selected && count.Value++ == 0)
+				{
+					ListViewItem item = new ListViewItem(obj.ToString());
+					item.Tag = obj;
+					obj.viewItems.Add(item);
+					listView.Items.Add(item);
+				}
+				else if (!selected && --count.Value == 0)
+				{
+					foreach (ListViewItem item in listView.Items)
+					{
+						if (item.Tag == (object)obj)
+						{
+							obj.viewItems.Remove(item);
+							listView.Items.Remove(item);
+							break;
+						}
+					}
+				}
+			}
+		}
+
+		private void crossRefMeshSelected(FrameInfo frame, bool selected)
+		{
+			crossRefUpdate(crossRefMeshMaterials[frame], crossRefMeshMaterialsCount, listViewMeshMaterial, selected);
+			crossRefUpdate(crossRefMeshTextures[frame], crossRefMeshTexturesCount, listViewMeshTexture, selected);
+			adjustMaterialListViews();
+			adjustTextureListViews();
+		}
+
+		private void crossRefMaterialSelected(MaterialInfo mat, bool selected)
+		{
+			crossRefUpdate(crossRefMaterialMeshes[mat], crossRefMaterialMeshesCount, listViewMaterialMesh, selected);
+			crossRefUpdate(crossRefMaterialTextures[mat], crossRefMaterialTexturesCount, listViewMaterialTexture, selected);
+			adjustMeshListViews();
+			adjustTextureListViews();
+		}
+
+		private void crossRefTextureSelected(TextureInfo tex, bool selected)
+		{
+			crossRefUpdate(crossRefTextureMeshes[tex], crossRefTextureMeshesCount, listViewTextureMesh, selected);
+			crossRefUpdate(crossRefTextureMaterials[tex], crossRefTextureMaterialsCount, listViewTextureMaterial, selected);
+			adjustMeshListViews();
+			adjustMaterialListViews();
+		}
+
+		private void treeViewObjectTree_AfterSelect(object sender, TreeViewEventArgs e)
+		{
+			try
+			{
+				object tag = e.Node.Tag;
+				if (tag is FrameInfo)
+					setFrameView((FrameInfo)tag);
+				else if (tag is BoneInfo)
+					setBoneView((BoneInfo)tag);
+				else if (tag is MeshListSome)
+					setMeshView((FrameInfo)((MeshListSome)tag).parent);
+				else if (tag is MaterialInfo)
+					setMaterialView((MaterialInfo)tag);
+				else if (tag is TextureInfo)
+					setTextureView((TextureInfo)tag);
+				tabControlLists_SelectedIndexChanged(null, null);
+			}
+			catch (Exception ex)
+			{
+				Safety.ReportError(ex);
+			}
+		}
+
+		private void listViewMesh_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
+		{
+			try
+			{
+				FrameInfo frame = (FrameInfo)e.Item.Tag;
+				crossRefMeshSelected(frame, e.IsSelected);
+				if (e.IsSelected)
+				{
+					setMeshView(frame);
+					tabControlLists_SelectedIndexChanged(null, null);
+					mainForm.RendererView.AddMesh(loadedSubfileXX, frame.name);
+				}
+				else
+					mainForm.RendererView.RemoveMesh(loadedSubfileXX, frame.name);
+			}
+			catch (Exception ex)
+			{
+				Safety.ReportError(ex);
+			}
+		}
+
+		private void listViewMaterial_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
+		{
+			try
+			{
+				MaterialInfo mat = (MaterialInfo)e.Item.Tag;
+				crossRefMaterialSelected(mat, e.IsSelected);
+				if (e.IsSelected)
+				{
+					setMaterialView(mat);
+					tabControlLists_SelectedIndexChanged(null, null);
+				}
+			}
+			catch (Exception ex)
+			{
+				Safety.ReportError(ex);
+			}
+		}
+
+		private void listViewTexture_ItemSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
+		{
+			try
+			{
+				TextureInfo tex = (TextureInfo)e.Item.Tag;
+				crossRefTextureSelected(tex, e.IsSelected);
+				if (e.IsSelected)
+				{
+					setTextureView(tex);
+					tabControlLists_SelectedIndexChanged(null, null);
+				}
 			}
 			catch (Exception ex)
 			{
