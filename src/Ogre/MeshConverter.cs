@@ -132,7 +132,9 @@ namespace SB3Utility.Ogre
 					VertexInfo vertex = (VertexInfo)obj.VertexList.children[j];
 					subMesh.vertexData.positions[j] = meshRef.transform * new Vector3(vertex.position);
 					subMesh.vertexData.normals[j] = (meshRef.transform * new Vector3(vertex.normal) - origin).NormalisedCopy;
-					for (int k = 0; meshRef.skinned && k < vertex.boneIndices.Length; k++)
+					if (!meshRef.skinned)
+						continue;
+					for (int k = 0; k < vertex.boneIndices.Length; k++)
 					{
 						if (vertex.boneIndices[k] != 255)
 						{

@@ -116,8 +116,6 @@ namespace Mogre
 
 		public static Matrix4 IDENTITY { get { Matrix4 r = new Matrix4(); r.MakeTransform(Vector3.ZERO, Vector3.UNIT_SCALE, Quaternion.IDENTITY); return r; } }
 
-		public float this[int row, int col] { get { return m[row, col]; } }
-
 		public void MakeTransform(Vector3 position, Vector3 scale, Quaternion orientation)
 		{
 			Vector3[] cols = { orientation * new Vector3(scale.x, 0, 0), orientation * new Vector3(0, scale.y, 0), orientation * new Vector3(0, 0, scale.z), position };
@@ -344,7 +342,6 @@ namespace Mogre
 		internal Animation(string name, float length) { Name = name; Length = length; }
 
 		public ushort NumNodeTracks { get { return (ushort)nodeTracks.Count; } }
-		public bool HasNodeTrack(ushort handle) { return nodeTracks.ContainsKey(handle); }
 		public NodeAnimationTrack GetNodeTrack(ushort handle) { return OgreException.Find(nodeTracks, handle, "node track with handle"); }
 		public VertexAnimationTrack GetVertexTrack(ushort handle) { return OgreException.Find(vertexTracks, handle, "vertex track with handle"); }
 
@@ -457,7 +454,7 @@ namespace Mogre
 		public string SkeletonName
 		{
 			get { return Skeleton == null ? "" : Skeleton.Name; }
-			set { Skeleton = SkeletonManager.Singleton.GetByName(value); }
+			set { Skeleton = (SkeletonPtr)OgreException.Find(SkeletonManager.Singleton.resources, value, "skeleton"); }
 		}
 
 		public ushort NumSubMeshes { get { return (ushort)subMeshes.Count; } }
@@ -544,7 +541,7 @@ namespace Mogre
 		}
 
 		public ResourceMapIterator GetResourceIterator() { return new ResourceMapIterator(new List<ResourcePtr>(resources.Values)); }
-		public bool ResourceExists(string name) { return resources.ContainsKey(name); }
+		public ResourcePtr GetByName(string name) { ResourcePtr res; resources.TryGetValue(name, out res); return res; }
 		public void Remove(string name) { resources.Remove(name); }
 		protected T Add<T>(T res) where T : ResourcePtr { return (T)OgreException.Add(resources, res.Name, res, "Resource"); }
 	}
@@ -565,7 +562,6 @@ namespace Mogre
 	{
 		public static SkeletonManager Singleton { get; internal set; }
 		public SkeletonPtr Create(string name) { return Add(new SkeletonPtr(name)); }
-		internal SkeletonPtr GetByName(string name) { return (SkeletonPtr)OgreException.Find(resources, name, "skeleton"); }
 	}
 
 	public class RenderSystem
