@@ -740,7 +740,7 @@ namespace SB3Utility
 		public void loadRendererMeshes()
 		{
 			mainForm.RendererView.loadXX(loadedSubfileXX);
-			foreach (ListViewItem item in listViewMesh.SelectedItems)
+			foreach (ListViewItem item in SelectedItems(listViewMesh))
 				mainForm.RendererView.AddMesh(loadedSubfileXX, ((FrameInfo)item.Tag).name);
 		}
 
@@ -877,12 +877,24 @@ namespace SB3Utility
 
 		private void crossRefsSet()
 		{
-			foreach (ListViewItem item in listViewMesh.SelectedItems)
+			foreach (ListViewItem item in SelectedItems(listViewMesh))
 				crossRefMeshSelected((FrameInfo)item.Tag, true);
-			foreach (ListViewItem item in listViewMaterial.SelectedItems)
+			foreach (ListViewItem item in SelectedItems(listViewMaterial))
 				crossRefMaterialSelected((MaterialInfo)item.Tag, true);
-			foreach (ListViewItem item in listViewTexture.SelectedItems)
+			foreach (ListViewItem item in SelectedItems(listViewTexture))
 				crossRefTextureSelected((TextureInfo)item.Tag, true);
+		}
+
+		/// <summary>Mono's SelectedItems stays empty until the list has been shown; each item's Selected does not.</summary>
+		private static List<ListViewItem> SelectedItems(ListView listView)
+		{
+			List<ListViewItem> items = new List<ListViewItem>();
+			foreach (ListViewItem item in listView.Items)
+			{
+				if (item.Selected)
+					items.Add(item);
+			}
+			return items;
 		}
 
 		/// <summary>

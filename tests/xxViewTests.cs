@@ -177,16 +177,14 @@ namespace SB3Utility.Tests
 		[Fact]
 		public void ExportFormatIsSaved()
 		{
-			// Settings is internal to the program: reached through its base class.
-			System.Configuration.SettingsBase settings = (System.Configuration.SettingsBase)typeof(xxView).Assembly.GetType("SB3Utility.Properties.Settings").GetProperty("Default").GetValue(null);
-			settings["Mesh_ExportFormat"] = 1;
+			Properties.Settings.Default.Mesh_ExportFormat = 1;
 			Open();
 			ComboBox combo = Find<ComboBox>("comboBoxMeshExportFormat");
 			Assert.Equal(xxView.ExportFormatArray, combo.Items.Cast<string>());
 			Assert.Equal(1, combo.SelectedIndex);
 			combo.SelectedIndex = 2;
-			Assert.Equal(2, settings["Mesh_ExportFormat"]);
-			settings["Mesh_ExportFormat"] = 0;
+			Assert.Equal(2, Properties.Settings.Default.Mesh_ExportFormat);
+			Properties.Settings.Default.Mesh_ExportFormat = 0;
 		}
 
 		[Fact]
