@@ -162,7 +162,7 @@ namespace SB3Utility.Tests
 		}
 
 		[Fact]
-		public void RendererTogglesReachTheSceneAndEnabledReloads()
+		public void RendererTogglesReachTheSceneAreSavedAndEnabledReloads()
 		{
 			form = TestData.StartForm(TestData.Archive());
 			Open("model.xx");
@@ -185,6 +185,12 @@ namespace SB3Utility.Tests
 			Assert.Empty(Converters);
 			enabled.CheckState = CheckState.Checked;
 			Assert.True(Mesh("Body").entity.IsAttached);
+
+			form.Close();
+			form = null;
+			Settings.Default.Renderer_Culling = CheckState.Indeterminate;
+			Settings.Default.Reload();
+			Assert.Equal(CheckState.Unchecked, Settings.Default.Renderer_Culling);
 		}
 
 		[Fact]
