@@ -62,8 +62,8 @@ namespace SB3Utility
 				{
 					TabPage tabPage = new TabPage(subfile.name);
 					xxView view = new xxView(this, tabPage, item);
-					addTab(tabPage, view);
 					xxViewDic.Add(subfile, view);
+					addTab(tabPage, view);
 					if (view.loadXX(false))
 						view.loadRendererMeshes();
 				}
@@ -71,8 +71,8 @@ namespace SB3Utility
 				{
 					TabPage tabPage = new TabPage(subfile.name);
 					xaView view = new xaView(this, item);
-					addTab(tabPage, view);
 					xaViewDic.Add(subfile, view);
+					addTab(tabPage, view);
 					view.loadXA();
 				}
 				else

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Windows.Forms;
 
 namespace SB3Utility
@@ -96,6 +97,23 @@ namespace SB3Utility
 		{
 			DescriptionAttribute[] attributes = (DescriptionAttribute[])value.GetType().GetField(value.ToString()).GetCustomAttributes(typeof(DescriptionAttribute), false);
 			return attributes.Length > 0 ? attributes[0].Description : value.ToString();
+		}
+
+		/// <summary>Reads count bytes, or throws EndOfStreamException when fewer remain.</summary>
+		public static byte[] ReadBytesExact(this BinaryReader reader, int count)
+		{
+			byte[] bytes = reader.ReadBytes(count);
+			if (bytes.Length != count)
+				throw new EndOfStreamException();
+			return bytes;
+		}
+
+		public static float[] ReadSingles(this BinaryReader reader, int count)
+		{
+			float[] values = new float[count];
+			for (int i = 0; i < count; i++)
+				values[i] = reader.ReadSingle();
+			return values;
 		}
 
 		public static bool BinaryContains(this List<string> list, string item)

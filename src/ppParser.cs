@@ -59,24 +59,4 @@ namespace SB3Utility
 			subfile.Tag = this;
 		}
 	}
-
-	public static class BinaryReaderExtensions
-	{
-		/// <summary>Reads count bytes, or throws EndOfStreamException when fewer remain.</summary>
-		public static byte[] ReadBytesExact(this BinaryReader reader, int count)
-		{
-			byte[] bytes = reader.ReadBytes(count);
-			if (bytes.Length != count)
-				throw new EndOfStreamException();
-			return bytes;
-		}
-
-		public static float[] ReadSingles(this BinaryReader reader, int count)
-		{
-			float[] values = new float[count];
-			for (int i = 0; i < count; i++)
-				values[i] = reader.ReadSingle();
-			return values;
-		}
-	}
 }
