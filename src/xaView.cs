@@ -87,7 +87,16 @@ namespace SB3Utility
 		private void listViewMorphKeyframeRef_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			if (listViewMorphKeyframeRef.SelectedItems.Count > 0)
-				mainForm.RendererView.setMorphClip(loadedSubfileXA, (MorphKeyframeRef)listViewMorphKeyframeRef.SelectedItems[0].Tag, 1f);
+			{
+				MorphKeyframeRef keyframeRef = (MorphKeyframeRef)listViewMorphKeyframeRef.SelectedItems[0].Tag;
+				// One keyframe per clip: the clip's other keyframes go back to 0 before this one is set to 1.
+				foreach (ListViewItem item in listViewMorphKeyframeRef.Items)
+				{
+					if (item.Tag != keyframeRef && ((MorphKeyframeRef)item.Tag).parent == keyframeRef.parent)
+						mainForm.RendererView.setMorphClip(loadedSubfileXA, (MorphKeyframeRef)item.Tag, 0f);
+				}
+				mainForm.RendererView.setMorphClip(loadedSubfileXA, keyframeRef, 1f);
+			}
 		}
 	}
 }
