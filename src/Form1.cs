@@ -116,6 +116,9 @@ namespace SB3Utility
 					RendererView.unloadXA(xaView.loadedSubfileXA);
 					xaViewDic.Remove(xaView.loadedSubfileXA);
 				}
+				// Mono leaves the page it selects hidden when the selected page is removed: select a neighbour first.
+				if (tabControlEditors.TabCount > 1)
+					tabControlEditors.SelectedIndex = tabControlEditors.SelectedIndex > 0 ? tabControlEditors.SelectedIndex - 1 : 1;
 				tabControlEditors.TabPages.Remove(tabPage);
 				tabPage.Dispose();
 			}

@@ -147,8 +147,8 @@ namespace SB3Utility.Tests
 		public void ChoosingAMorphKeyframeSetsItsPoses()
 		{
 			OpenModelAndAnimation("Head");
+			ListViewItem smile = TestData.Find<ListView>(form, "listViewMorphKeyframeRef").Items[0];
 			ListViewItem frown = TestData.Find<ListView>(form, "listViewMorphKeyframeRef").Items[1];
-			frown.Selected = true;
 
 			Ogre.MeshRef head = Mesh("Head");
 			Ogre.MorphConverter converter = (Ogre.MorphConverter)Field(((IDictionary)Field(form.RendererView, "morphRefDic")).Values.Cast<object>().Single(), "converter");
@@ -157,8 +157,12 @@ namespace SB3Utility.Tests
 			AnimationState state = converter.GetMorphState(head, Converters.Values.Cast<Ogre.MeshConverter>().Single().ogreNamespace, clip);
 			string[] poses = head.meshPtr.GetPoseIterator().Select(pose => pose.Name).ToArray();
 			VertexPoseKeyFrame keyframe = head.meshPtr.GetAnimation(state.AnimationName).GetVertexTrack(1).GetVertexPoseKeyFrame(0);
-			Assert.Equal(1f, keyframe.GetPoseReferenceIterator().Single(poseRef => poses[poseRef.poseIndex] == converter.GetPoseName(clip, "Frown", 0)).influence);
-			Assert.Equal(0f, keyframe.GetPoseReferenceIterator().Single(poseRef => poses[poseRef.poseIndex] == converter.GetPoseName(clip, "Smile", 0)).influence);
+			Func<string, float> influence = name => keyframe.GetPoseReferenceIterator().Single(poseRef => poses[poseRef.poseIndex] == converter.GetPoseName(clip, name, 0)).influence;
+			smile.Selected = true;
+			Assert.Equal(1f, influence("Smile"));
+			frown.Selected = true;
+			Assert.Equal(1f, influence("Frown"));
+			Assert.Equal(0f, influence("Smile"));
 		}
 
 		[Fact]
@@ -197,13 +201,16 @@ namespace SB3Utility.Tests
 		public void ClosingTabsUnloadsTheirFiles()
 		{
 			OpenModelAndAnimation("Body");
-			form.CloseTab();
-			Assert.Empty(form.xaViewDic);
-			Assert.Empty((IDictionary)Field(form.RendererView, "animationRefDic"));
+			TabControl tabs = TestData.Find<TabControl>(form, "tabControlEditors");
+			tabs.SelectedIndex = 0;
 			form.CloseTab();
 			Assert.Empty(form.xxViewDic);
 			Assert.Empty(Converters);
-			Assert.Empty(TestData.Find<TabControl>(form, "tabControlEditors").TabPages);
+			Assert.True(tabs.SelectedTab.Visible);
+			form.CloseTab();
+			Assert.Empty(form.xaViewDic);
+			Assert.Empty((IDictionary)Field(form.RendererView, "animationRefDic"));
+			Assert.Empty(tabs.TabPages);
 		}
 	}
 }
