@@ -90,10 +90,10 @@ namespace SB3Utility
 			{
 				MorphKeyframeRef keyframeRef = (MorphKeyframeRef)listViewMorphKeyframeRef.SelectedItems[0].Tag;
 				// One keyframe per clip: the clip's other keyframes go back to 0 before this one is set to 1.
-				foreach (ListViewItem item in listViewMorphKeyframeRef.Items)
+				foreach (MorphKeyframeRef other in keyframeRef.parent.children)
 				{
-					if (item.Tag != keyframeRef && ((MorphKeyframeRef)item.Tag).parent == keyframeRef.parent)
-						mainForm.RendererView.setMorphClip(loadedSubfileXA, (MorphKeyframeRef)item.Tag, 0f);
+					if (other != keyframeRef)
+						mainForm.RendererView.setMorphClip(loadedSubfileXA, other, 0f);
 				}
 				mainForm.RendererView.setMorphClip(loadedSubfileXA, keyframeRef, 1f);
 			}
