@@ -363,8 +363,8 @@ namespace SB3Utility
         {
             // The timer stops before the renderer is disposed, so no tick renders a disposed
             // renderer.
-            this.timer.Stop();
-            renderer.Dispose();
+            this.timer?.Stop();
+            renderer?.Dispose();
             renderer = null;
         }
 

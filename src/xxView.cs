@@ -725,11 +725,11 @@ namespace SB3Utility
 		{
 			try
 			{
-				// Layout is suspended during CollapseAll, and PerformLayout then lays the tree out
+				// Layout is suspended during CollapseAll, and ResumeLayout then lays the tree out
 				// once.
 				treeViewObjectTree.SuspendLayout();
 				treeViewObjectTree.CollapseAll();
-				treeViewObjectTree.PerformLayout();
+				treeViewObjectTree.ResumeLayout();
 			}
 			catch (Exception ex)
 			{

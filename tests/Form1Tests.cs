@@ -88,6 +88,9 @@ namespace SB3Utility.Tests
 			Assert.Equal(PolygonMode.PM_WIREFRAME, Renderer.camera.PolygonMode);
 			Assert.Equal(0.3f, Renderer.lightFront.DiffuseColour.r, 3);
 			Assert.Equal(new[] { "model.xx", "anim.xa", "image.bmp" }, TestData.Find<ListView>(form, "listViewSubfiles").Items.Cast<ListViewItem>().Select(item => item.Text));
+
+			// A window disposed before it is shown has no renderer or timer yet.
+			new Form1(new string[0]).Dispose();
 		}
 
 		[Fact]
