@@ -500,9 +500,9 @@ namespace SB3Utility
                     if (sectionAnimation.exists)
                     {
                         // Expects the animation node list at child index 1 of the section.
-                        AnimationNodeList SI = (AnimationNodeList)sectionAnimation.children[1];
+                        AnimationNodeList nodeList = (AnimationNodeList)sectionAnimation.children[1];
 
-                        Ogre.AnimationConverter animationConverter = new Ogre.AnimationConverter(SI, this.getNamespace());
+                        Ogre.AnimationConverter animationConverter = new Ogre.AnimationConverter(nodeList, this.getNamespace());
                         AnimationRef animationRef = new AnimationRef(animationConverter);
                         // Add throws if this subfile is already loaded.
                         animationRefDic.Add(subfile, animationRef);
@@ -683,13 +683,13 @@ namespace SB3Utility
                                 pair.Value.loadedClipTime = startTime;
                                 if (xaView.checkBoxAnimationClipLoadNextClip.Checked)
                                 {
-                                    AnimationClipList parentAClist = (AnimationClipList)pair.Value.loadedClip.parent;
+                                    AnimationClipList clipList = (AnimationClipList)pair.Value.loadedClip.parent;
                                     int nextClipIdx = pair.Value.loadedClip.nextIdx;
                                     // A next index of 0 or one at or past the end of the list
                                     // never advances, so the clip just loops.
-                                    if (nextClipIdx > 0 && nextClipIdx < parentAClist.children.Count)
+                                    if (nextClipIdx > 0 && nextClipIdx < clipList.children.Count)
                                     {
-                                        AnimationClip nextClip = (AnimationClip)parentAClist.children[nextClipIdx];
+                                        AnimationClip nextClip = (AnimationClip)clipList.children[nextClipIdx];
                                         // A slot with an empty name, zero start, zero end and zero
                                         // next index counts as unused and is not switched to.
                                         if (nextClip.name != string.Empty || nextClip.startTime != 0f || nextClip.endTime != 0f || nextClip.nextIdx != 0)
@@ -1120,9 +1120,9 @@ namespace SB3Utility
                     loadAnimations(meshRef, converterXX);
                     loadMorphs(meshRef, converterXX);
                     int meshCount = 0;
-                    foreach (Ogre.MeshConverter cXX in converterXXDic.Values)
+                    foreach (Ogre.MeshConverter meshConverter in converterXXDic.Values)
                     {
-                        foreach (var pair in cXX.meshes)
+                        foreach (var pair in meshConverter.meshes)
                         {
                             if (pair.Value.entity != null && pair.Value.entity.IsAttached)
                                 meshCount++;
@@ -1216,23 +1216,23 @@ namespace SB3Utility
                     string clipName = morphRef.converter.GetMorphState(meshRef, converterXX.ogreNamespace, clip).AnimationName;
                     meshRef.entity.AllAnimationStates.RemoveAnimationState(clipName);
                     meshRef.meshPtr.RemoveAnimation(clipName);
-                    MorphKeyframeRefList MKRL = clip.MorphKeyframeRefList;
+                    MorphKeyframeRefList keyframeRefList = clip.MorphKeyframeRefList;
                     // Several keyframe refs can share one name. uniqueNames, handled only through
                     // BinaryContains and BinaryInsert, makes sure each name's poses are removed
                     // once.
-                    List<string> uniqueNames = new List<string>(MKRL.Count);
-                    for (int j = 0; j < MKRL.Count; j++)
+                    List<string> uniqueNames = new List<string>(keyframeRefList.Count);
+                    for (int j = 0; j < keyframeRefList.Count; j++)
                     {
-                        if (!uniqueNames.BinaryContains(MKRL[j].Name))
+                        if (!uniqueNames.BinaryContains(keyframeRefList[j].Name))
                         {
                             MeshListSome meshList = (MeshListSome)meshRef.frame.MeshList;
                             for (int k = 0; k < meshList.Count; k++)
                             {
                                 // The pose name combines the clip, the keyframe name and the
                                 // submesh index k, the same way setMorphClip looks poses up.
-                                meshRef.meshPtr.RemovePose(morphRef.converter.GetPoseName(clip, MKRL[j].Name, k));
+                                meshRef.meshPtr.RemovePose(morphRef.converter.GetPoseName(clip, keyframeRefList[j].Name, k));
                             }
-                            uniqueNames.BinaryInsert(MKRL[j].Name, false);
+                            uniqueNames.BinaryInsert(keyframeRefList[j].Name, false);
                         }
                     }
                 }
