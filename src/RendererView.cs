@@ -427,13 +427,6 @@ namespace SB3Utility
                     Application.DoEvents();
                     xxParser xxFile = (xxParser)subfile.Tag;
 
-                    List<string> names = new List<string>(xxFile.meshes.Count);
-                    for (int i = 0; i < xxFile.meshes.Count; i++)
-                    {
-                        FrameInfo frameInfo = (FrameInfo)((ObjInfo)xxFile.meshes[i]).parent;
-                        names.Add(frameInfo.name);
-                    }
-
                     Ogre.MeshConverter meshConverter = new Ogre.MeshConverter(xxFile, renderer.sceneManager, this.getNamespace());
                     renderer.sceneManager.RootSceneNode.AddChild(meshConverter.rootNode);
                     // Updates derived transforms of the new subtree right away, so world bounds
@@ -877,7 +870,7 @@ namespace SB3Utility
                     if (state != null)
                     {
                         Mogre.Animation anim = meshRef.meshPtr.GetAnimation(state.AnimationName);
-                        MeshListSome meshList = (MeshListSome)meshRef.frame.MeshList;
+                        MeshListSome meshList = meshRef.frame.MeshList;
                         for (int i = 0; i < meshList.Count; i++)
                         {
                             // Vertex track handles are the submesh index plus one, so submesh 0
@@ -929,21 +922,18 @@ namespace SB3Utility
 
                 foreach (xaView xaView in mainForm.xaViewDic.Values)
                 {
-                    ppSubfile xaFile = xaView.loadedSubfileXA;
-                    loadXA(xaFile);
+                    loadXA(xaView.loadedSubfileXA);
                 }
             }
             else
             {
                 foreach (xxView xxView in mainForm.xxViewDic.Values)
                 {
-                    ppSubfile xxFile = xxView.loadedSubfileXX;
-                    unloadXX(xxFile);
+                    unloadXX(xxView.loadedSubfileXX);
                 }
                 foreach (xaView xaView in mainForm.xaViewDic.Values)
                 {
-                    ppSubfile xaFile = xaView.loadedSubfileXA;
-                    unloadXA(xaFile);
+                    unloadXA(xaView.loadedSubfileXA);
                 }
             }
         }
@@ -1225,7 +1215,7 @@ namespace SB3Utility
                     {
                         if (!uniqueNames.BinaryContains(keyframeRefList[j].Name))
                         {
-                            MeshListSome meshList = (MeshListSome)meshRef.frame.MeshList;
+                            MeshListSome meshList = meshRef.frame.MeshList;
                             for (int k = 0; k < meshList.Count; k++)
                             {
                                 // The pose name combines the clip, the keyframe name and the
@@ -1415,7 +1405,7 @@ namespace SB3Utility
                 // Normal lines are built once per mesh and only reattached afterwards.
                 if (meshRef.meshNormals == null)
                 {
-                    MeshListSome meshList = (MeshListSome)meshRef.frame.MeshList;
+                    MeshListSome meshList = meshRef.frame.MeshList;
                     int vertexCount = 0;
                     for (int i = 0; i < meshList.Count; i++)
                     {
