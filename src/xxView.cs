@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using SB3Utility;
 
 namespace SB3Utility
 {
@@ -240,11 +239,11 @@ namespace SB3Utility
 				// The recreate methods below read the parser back from loadedSubfileXX.Tag, so
 				// that tag must already hold it here. An object section with no children is
 				// reported as an error and nothing is loaded.
-				if (xx != null && ((ObjInfo)xx.objSection).children.Count > 0)
+				if (xx != null && xx.objSection.children.Count > 0)
 				{
-					recreateObjectTree((ppSubfile)loadedSubfileXX);
-					recreateMaterialTree((ppSubfile)loadedSubfileXX);
-					recreateTextureTree((ppSubfile)loadedSubfileXX);
+					recreateObjectTree(loadedSubfileXX);
+					recreateMaterialTree(loadedSubfileXX);
+					recreateTextureTree(loadedSubfileXX);
 
 					ListViewItem[] newMeshViewItems = new ListViewItem[xx.meshes.Count];
 					for (int i = 0; i < xx.meshes.Count; i++)
@@ -512,10 +511,10 @@ namespace SB3Utility
 				// SortedDictionary.Add throws on a duplicate key, so every mesh's parent frame
 				// must be distinct under FrameInfoComparer. The same holds for materials and
 				// textures under their comparers in the loops below.
-				crossRefMeshMaterials.Add((FrameInfo)(mesh.parent), new List<MaterialInfo>(xx.materialSection.Count));
-				crossRefMeshTextures.Add((FrameInfo)(mesh.parent), new List<TextureInfo>(xx.textureSection.Count));
-				crossRefMaterialMeshesCount.Add((FrameInfo)(mesh.parent), new Count(0));
-				crossRefTextureMeshesCount.Add((FrameInfo)(mesh.parent), new Count(0));
+				crossRefMeshMaterials.Add((FrameInfo)mesh.parent, new List<MaterialInfo>(xx.materialSection.Count));
+				crossRefMeshTextures.Add((FrameInfo)mesh.parent, new List<TextureInfo>(xx.textureSection.Count));
+				crossRefMaterialMeshesCount.Add((FrameInfo)mesh.parent, new Count(0));
+				crossRefTextureMeshesCount.Add((FrameInfo)mesh.parent, new Count(0));
 			}
 			for (int i = 0; i < xx.materialSection.Count; i++)
 			{
@@ -539,7 +538,7 @@ namespace SB3Utility
 			{
 				for (int i = 0; i < mat.Count; i++)
 				{
-					MaterialTexture mtex = (mat)[i];
+					MaterialTexture mtex = mat[i];
 					string name = mtex.name;
 					if (mtex.name != string.Empty)
 					{
@@ -570,10 +569,10 @@ namespace SB3Utility
 			//link meshes to materials to textures and vice versa
 			for (int i = 0; i < xx.meshes.Count; i++)
 			{
-				FrameInfo frame = (FrameInfo)(xx.meshes[i].parent);
+				FrameInfo frame = (FrameInfo)xx.meshes[i].parent;
 				for (int j = 0; j < xx.meshes[i].Count; j++)
 				{
-					MeshObject mesh = (xx.meshes[i])[j];
+					MeshObject mesh = xx.meshes[i][j];
 					int matIdx = mesh.materialIdx;
 					if (matIdx >= 0 && matIdx < xx.materialSection.Count)
 					{
@@ -582,7 +581,7 @@ namespace SB3Utility
 						crossRefMaterialMeshes[mat].Add(frame);
 						for (int k = 0; k < mat.Count; k++)
 						{
-							MaterialTexture mtex = (mat)[k];
+							MaterialTexture mtex = mat[k];
 							string name = mtex.name;
 							if (mtex.name != string.Empty)
 							{
@@ -917,7 +916,7 @@ namespace SB3Utility
 				{
 					foreach (ListViewItem item in listView.Items)
 					{
-						if (item.Tag == (object)obj)
+						if (item.Tag == obj)
 						{
 							obj.viewItems.Remove(item);
 							listView.Items.Remove(item);
