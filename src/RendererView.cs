@@ -1413,7 +1413,7 @@ namespace SB3Utility
                     }
                     // Line length is one tenth of the bounds diagonal, shrunk as vertex count
                     // grows. A diagonal of 20 with 3000 vertices gives 20 / 10 / (1 + 3) = 0.5.
-                    float normalLineLength = (float)meshRef.meshPtr.Bounds.Size.Length / 10f / (1f + vertexCount / 1000f);
+                    float normalLineLength = meshRef.meshPtr.Bounds.Size.Length / 10f / (1f + vertexCount / 1000f);
                     meshRef.meshNormals = renderer.sceneManager.CreateManualObject(meshRef.meshPtr.Name + ".normals");
                     meshRef.meshNormals.Begin(renderer.normalLineMat.Name, RenderOperation.OperationTypes.OT_LINE_LIST);
                     for (int i = 0; i < meshList.Count; i++)

@@ -384,7 +384,7 @@ namespace SB3Utility
 		}
 
 		/// <summary>
-		/// Creates an object subtree from .xxparser.FrameInfo.
+		/// Creates the object tree's frame subtree from the root FrameInfo of the parser in subfile.Tag.
 		/// </summary>
 		private void recreateObjectTree(ppSubfile subfile)
 		{

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace SB3Utility.Tests
 {
-	/// <summary>The main window's jobs, run as Program starts them.</summary>
+	/// <summary>The main window, driven as Program starts it.</summary>
 	public class Form1Tests : IDisposable
 	{
 		Form1 form;
